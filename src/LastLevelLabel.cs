@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class LastLevelLabel : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		// The label is shown only when UnlockedLevel is above 20.
+		if(PlayerPrefs.GetInt("UnlockedLevel", 1) <= 20)
+		{
+			gameObject.SetActive(false);
+		}
+	}
+}
