@@ -68,17 +68,14 @@ public static class Scene {
 
 		var pause = Panel("Pause", ui);
 		var ingame = Panel("InGame", ui);
-		var right = Button("Right", ingame).AddComponent<UIButtonSetActiveTarget>();
-		right.target = pause.gameObject;
-		right.value = true;
-		right.pauseGame = true;
+		SetActiveTarget(Button("Right", ingame), pause, true);
 		Button("Jump", ingame).AddComponent<JumpButton>();
 		Button("Slide", ingame).AddComponent<SlideButton>();
 		var countDown = Add<CountDown>("CountDown", ui);
 		Add<UILabel>("Count", countDown.transform);
 		countDown.gameObject.SetActive(false);
 		var resume = Button("Resume", pause);
-		Close(resume, pause);
+		SetActiveTarget(resume, pause, false);
 		resume.AddComponent<CountDownInstantiate>().countDown = countDown;
 
 		var endgame = Panel("EndGame", ui);
@@ -95,8 +92,8 @@ public static class Scene {
 		var never = rateNow.AddComponent<UIButtonSetPref>();
 		never.name = "AskForRate";
 		never.value = 0;
-		Close(rateNow, rate);
-		Close(Button("RateLater", rate), rate);
+		SetActiveTarget(rateNow, rate, false);
+		SetActiveTarget(Button("RateLater", rate), rate, false);
 
 		tipPanel = Panel("Tips", ui);
 		tipPanel.alpha = 0;
@@ -180,10 +177,11 @@ public static class Scene {
 		return button;
 	}
 
-	static void Close(GameObject button, UIPanel panel) {
-		var close = button.AddComponent<UIButtonSetActiveTarget>();
-		close.target = panel.gameObject;
-		close.pauseGame = true;
+	static void SetActiveTarget(GameObject button, UIPanel panel, bool value) {
+		var setActive = button.AddComponent<UIButtonSetActiveTarget>();
+		setActive.target = panel.gameObject;
+		setActive.value = value;
+		setActive.pauseGame = true;
 	}
 
 	static Episode Episode(int id, Transform parent) {

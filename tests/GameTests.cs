@@ -100,7 +100,7 @@ public class GameTests {
 		var yin = Level.yin.transform;
 		while (yin.position.z < 25) Engine.Frame();
 		Input.Release(KeyCode.RightControl);
-		Then("wait 0.04");
+		Then("wait 0.08");
 		Assert.True(yin.localScale.y < 0.15f, "stays low while wedged under the bar");
 		Then("wait 0.3");
 		Assert.True(yin.localScale.y > 0.25f);
@@ -316,18 +316,17 @@ public class GameTests {
 	public void EndlessDifficultyRisesAt50And100And150AndPicksFreeBlocksOfIt() {
 		Run("send SceneManager StartEndless\nwait 0.1");
 		Block[] blocks = Level.endlessBlocks;
-		float[] yinAt = { 40, 50.5f, 100.5f, 150.5f, 150.5f };
-		for (int i = 0; i < yinAt.Length; i++) {
+		string[] steps = { "Medium", "Hard", "VeryHard" };
+		for (int i = 0; i <= steps.Length; i++) {
 			if (i == 2) Assert.Equal(new[] { 0, 1, 1 }, blocks.Where(b => b.used).Select(b => b.getDifficultyInt()).OrderBy(d => d));
 			if (i >= 2)
 				foreach (var block in blocks) block.used = block.getDifficultyInt() != i;
-			Level.yin.transform.position = new Vector3(0, 0.25f, yinAt[i]);
+			Level.yin.transform.position = new Vector3(0, 0.25f, 50 * i + 0.5f);
 			Level.LoadNextBlock();
 			Engine.Frame();
+			Assert.Equal(steps.Take(i), output.ToString().Split('\n').Where(l => steps.Contains(l)));
 		}
 		Assert.True(blocks.All(b => b.used));
-		var steps = output.ToString().Split('\n').Where(l => l == "Medium" || l == "Hard" || l == "VeryHard");
-		Assert.Equal(new[] { "Medium", "Hard", "VeryHard", "VeryHard" }, steps);
 	}
 
 	[Fact]

@@ -17,26 +17,25 @@ public class iTween {
 		return hash;
 	}
 
-	public static void MoveTo(GameObject target, Hashtable args) {
+	public static void MoveTo(GameObject target, Hashtable args) { Vector(target, args, "position", false); }
+	public static void MoveFrom(GameObject target, Hashtable args) { Vector(target, args, "position", true); }
+	public static void ScaleTo(GameObject target, Hashtable args) { Vector(target, args, "scale", false); }
+	public static void ScaleFrom(GameObject target, Hashtable args) { Vector(target, args, "scale", true); }
+
+	// The position or the local scale, to the given value, or from it back to the current one.
+	static void Vector(GameObject target, Hashtable args, string key, bool from) {
 		Transform t = target.transform;
-		Run(target, args, () => Between(t.position, (Vector3)args["position"], v => t.position = v));
+		bool move = key == "position";
+		Func<Vector3> get = () => move ? t.position : t.localScale;
+		Action<Vector3> set = v => { if (move) t.position = v; else t.localScale = v; };
+		Vector3 to = from ? get() : (Vector3)args[key];
+		if (from) set((Vector3)args[key]);
+		Run(target, args, () => {
+			Vector3 start = get();
+			return p => set(Vector3.Lerp(start, to, p));
+		});
 	}
-	public static void MoveFrom(GameObject target, Hashtable args) {
-		Transform t = target.transform;
-		Vector3 to = t.position;
-		t.position = (Vector3)args["position"];
-		Run(target, args, () => Between(t.position, to, v => t.position = v));
-	}
-	public static void ScaleTo(GameObject target, Hashtable args) {
-		Transform t = target.transform;
-		Run(target, args, () => Between(t.localScale, (Vector3)args["scale"], v => t.localScale = v));
-	}
-	public static void ScaleFrom(GameObject target, Hashtable args) {
-		Transform t = target.transform;
-		Vector3 to = t.localScale;
-		t.localScale = (Vector3)args["scale"];
-		Run(target, args, () => Between(t.localScale, to, v => t.localScale = v));
-	}
+
 	// A light's colour.
 	public static void ColorTo(GameObject target, Hashtable args) {
 		var light = target.GetComponent<Light>();
@@ -59,10 +58,6 @@ public class iTween {
 	}
 	public static void Stop(GameObject target) {
 		foreach (var t in running.FindAll(t => t.target == target)) { t.stopped = true; running.Remove(t); }
-	}
-
-	static Action<float> Between(Vector3 from, Vector3 to, Action<Vector3> set) {
-		return p => set(Vector3.Lerp(from, to, p));
 	}
 
 	// start runs once the delay is over and returns what applies the eased progress.
