@@ -134,8 +134,8 @@ public static class Scene {
 			Add<Level>("Lvl" + n, levels).levels = n == 1 ? new[] { open, end } : new[] { wall, end };
 		Tip(null, 0, "Best score!", "BestScore").isBestTip = true;
 
-		var batch = Make("BatchManager");
-		batch.AddComponent<BatchManager>().BatchPlugin = batch.AddComponent<Batch.BatchPlugin>();
+		var batch = Add<BatchManager>("BatchManager");
+		batch.BatchPlugin = Add<Batch.BatchPlugin>("BatchPlugin", batch);
 
 		var scenes = Add<SceneManager>("SceneManager");
 		scenes.googleAnalytics = scenes.gameObject.AddComponent<GoogleAnalyticsV3>();

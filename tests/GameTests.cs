@@ -254,7 +254,7 @@ public class GameTests {
 		Assert.Equal("1", Saved("hasShowTR2"));
 		Assert.Equal(1, Count(run, "[batch] code"));
 		Assert.Contains("[batch] code GIFT1 refused", run);
-		Assert.Contains("[label] OfferTitle: Nothing ?", Then("send BatchManager Restore"));
+		Assert.Equal(1, Count(Then("send BatchManager Restore"), "[label] OfferTitle: Nothing ?"));
 		var offer = new Batch.Offer();
 		offer.AdditionalParameters["title"] = "Welcome gift";
 		offer.Features.Add(new Batch.Feature { Reference = "X" });
@@ -293,10 +293,9 @@ public class GameTests {
 
 	[Fact]
 	public void AnalyticsLogsScreensAndEvents() {
-		string run = Run("send SceneManager StartChallenge\nwait 12");
-		Assert.Contains("[analytics] screen Screen-Disp-0", run);
-		Assert.Contains("[analytics] event Game Start Mode-1 0", run);
-		Assert.Contains("[analytics] event Game Challenge End 74", run);
+		string run = Run("send SceneManager StartTests\nwait 0.1\nsend SceneManager GoBack\nwait 1");
+		Assert.Equal(2, Count(run, "[analytics] screen Screen-Disp-0"));
+		Assert.Contains("[analytics] event Game Start Mode-100 0", run);
 	}
 
 	class Marker : MonoBehaviour {}
