@@ -31,7 +31,7 @@ public class CountDown : MonoBehaviour {
 	}
 
 	void Update () {
-		label.alpha = Mathf.Lerp(label.alpha, 0, Time.deltaTime);
+		label.alpha = Mathf.Lerp(label.alpha, 0, Time.unscaledDeltaTime);
 	}
 
 	void NextTweenNumber()

@@ -76,17 +76,17 @@ public class SceneManager : Singleton<SceneManager> {
 		}
 	}
 
-	private void OnApplicationFocus(bool pauseStatus){
+	private void OnApplicationFocus(bool hasFocus){
 
-		if(pauseStatus){
-			// With a true argument, while a level runs and yin has passed z 0, a click is sent
+		if(! hasFocus){
+			// When focus is lost, while a level runs and yin has passed z 0, a click is sent
 			// down the "Right" ingame child with no receiver required.
 			if(state == GAME && Singleton<LevelManager>.Instance.levelIsRunning && Singleton<LevelManager>.Instance.yin.transform.position.z > 0f)
 				ingame.transform.Find("Right").BroadcastMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 				
 		}
 
-		if(! pauseStatus){
+		if(hasFocus){
 			ClearInterstitial();
 
 			if(quitOnResume)

@@ -156,7 +156,7 @@ public class GameTests {
 
 	[Fact]
 	public void PauseStopsTheRunAndResumesAfterTheCountdown() {
-		string run = Run("send SceneManager StartEndless\nwait 1.5\nsend SceneManager OnApplicationFocus true\nwait 0.1");
+		string run = Run("send SceneManager StartEndless\nwait 1.5\nsend SceneManager OnApplicationFocus false\nwait 0.1");
 		Assert.Contains("[panel] Pause", run);
 		float z = Level.yin.transform.position.z;
 		Then("wait 1");

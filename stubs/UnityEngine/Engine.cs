@@ -69,6 +69,7 @@ namespace UnityEngine {
 					if (!b.started && b.gameObject.activeInHierarchy) { b.started = again = true; Call(b, "Start", null); }
 			}
 			Time.deltaTime = Step * Time.timeScale;
+			Time.unscaledDeltaTime = Step;
 			if (Time.timeScale > 0) {
 				Each("FixedUpdate");
 				Physics.Simulate(Time.deltaTime);

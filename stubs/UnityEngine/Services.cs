@@ -10,7 +10,7 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine {
 	public static class Time {
-		public static float deltaTime, timeScale = 1, realtimeSinceStartup;
+		public static float deltaTime, unscaledDeltaTime, timeScale = 1, realtimeSinceStartup;
 		internal static float time;
 	}
 
