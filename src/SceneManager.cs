@@ -101,8 +101,8 @@ public class SceneManager : Singleton<SceneManager> {
 	void GoBack(){
 		if(state == GAME){
 			showAds = true;
-			// Mode 5 is set by ChooseLevel, so story games return to the level list.
-			if(LevelManager.mode == 5)
+			// STORY is set by ChooseLevel, so story games return to the level list.
+			if(LevelManager.mode == LevelManager.STORY)
 				state = LEVELS;
 			else
 				state = TITLE;
@@ -120,7 +120,7 @@ public class SceneManager : Singleton<SceneManager> {
 		// Restores speed in case this is called from a paused screen where timeScale is 0.
 		Time.timeScale = 1f;
 
-		AudioManager.PlaySound(3);
+		AudioManager.PlaySound(AudioManager.Load);
 		CameraFade.StartAlphaFade(Color.white,false,0.6f, 0f,()=>{Application.LoadLevel("proto");});
 		iTween.Stop();
 	}
@@ -156,27 +156,27 @@ public class SceneManager : Singleton<SceneManager> {
 	}
 	// display level choice page
 	void ChooseLevel(){
-		LevelManager.mode = 5;
+		LevelManager.mode = LevelManager.STORY;
 		ChangeState(LEVELS);
-		AudioManager.PlaySound(1);
+		AudioManager.PlaySound(AudioManager.Button);
 	}
 	// start endless mode
 	void StartEndless(){
-		LevelManager.mode = 10;
+		LevelManager.mode = LevelManager.ENDLESS;
 		ChangeState(SceneManager.GAME);
-		AudioManager.PlaySound(1);
+		AudioManager.PlaySound(AudioManager.Button);
 	}
 	// start challenge mode
 	void StartChallenge(){
-		LevelManager.mode = 1;
+		LevelManager.mode = LevelManager.CHALLENGE;
 		ChangeState(SceneManager.GAME);
-		AudioManager.PlaySound(1);
+		AudioManager.PlaySound(AudioManager.Button);
 	}
 	// start test mode
 	void StartTests(){
-		LevelManager.mode = 100;
+		LevelManager.mode = LevelManager.TESTS;
 		ChangeState(SceneManager.GAME);
-		AudioManager.PlaySound(1);
+		AudioManager.PlaySound(AudioManager.Button);
 	}
 	// go to choosen state
 	public void ChangeState(int targetState){

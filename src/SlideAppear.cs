@@ -67,6 +67,6 @@ public class SlideAppear : MonoBehaviour {
 	}
 
 	void playsound(){
-		AudioManager.PlaySound(4);
+		AudioManager.PlaySound(AudioManager.Whoosh);
 	}
 }
