@@ -146,7 +146,7 @@ public class SceneManager : Singleton<SceneManager> {
 	public void NextLevel(int targetLevel){
 
 		// Levels run 1 to 20. Asking for a higher level leaves the game instead.
-		if(targetLevel <= 20){
+		if(targetLevel <= LevelManager.STORYLEVELS){
 			LevelManager.levelNb = targetLevel;
 			LoadMainScene();
 		}

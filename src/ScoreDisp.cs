@@ -20,7 +20,7 @@ public class ScoreDisp : MonoBehaviour {
 		if(type == "Story"){
 			// UnlockedLevel defaults to 1, so a fresh install shows 0/20.
 			int score = PlayerPrefs.GetInt("UnlockedLevel",1)-1;
-			label.text = score.ToString()+"/"+20;
+			label.text = score.ToString()+"/"+LevelManager.STORYLEVELS;
 		}
 	
 	}

@@ -17,7 +17,7 @@ public class UIButtonShareText:MonoBehaviour {
 		// clicks resend the first summary.
 		if(text == "progress"){
 			float score = PlayerPrefs.GetFloat("Score_Challenge",0f);
-			text = "My Twin Runners' progress:\nStory "+(PlayerPrefs.GetInt("UnlockedLevel",1)-1)+"/"+20+" - The Challenge:"+score.ToString("00.0")+"% - Endless:"+PlayerPrefs.GetInt("Score_Endless",0)+"\nWanna beat me ? : http://twinrunners.example/get";
+			text = "My Twin Runners' progress:\nStory "+(PlayerPrefs.GetInt("UnlockedLevel",1)-1)+"/"+LevelManager.STORYLEVELS+" - The Challenge:"+score.ToString("00.0")+"% - Endless:"+PlayerPrefs.GetInt("Score_Endless",0)+"\nWanna beat me ? : http://twinrunners.example/get";
 		}
 
 		currentActivity.Call("shareText", subject, text, intentTitle);	
