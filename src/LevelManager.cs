@@ -205,10 +205,7 @@ public class LevelManager : Singleton<LevelManager> {
 			else
 			{
 				levelIsRunning = false;
-				bool toDisplay = false;
-				
-				
-				StartCoroutine(EndGame(fautif, false, toDisplay));
+				StartCoroutine(EndGame(fautif, false, false));
 			}
 		}
 	}

@@ -109,7 +109,7 @@ public class SceneManager : Singleton<SceneManager> {
 			LoadMainScene();
 		}
 		else if(state == LEVELS){
-			ChangeState((int)TITLE);
+			ChangeState(TITLE);
 		}
 		else if(state == TITLE){
 			Application.Quit();

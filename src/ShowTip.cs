@@ -21,10 +21,10 @@ public class ShowTip : MonoBehaviour {
 			float distanceBestScore = 0;
 			// Endless stores score as ten times the distance, so 500 puts the marker at z = 50;
 			// challenge stores the position directly.
-			if (LevelManager.mode == (int)Mode.ENDLESS) {
+			if (LevelManager.mode == Mode.ENDLESS) {
 				distanceBestScore = PlayerPrefs.GetInt("Score_Endless", 0) * 0.1f;
 			}
-			else if (LevelManager.mode == (int)Mode.CHALLENGE) {
+			else if (LevelManager.mode == Mode.CHALLENGE) {
 				distanceBestScore = PlayerPrefs.GetInt("Score_Challenge_Pos", 0);
 			}
 			

@@ -14,7 +14,7 @@ public class UIButtonSetActiveTarget : MonoBehaviour {
 	private float previousTimeScale = 1f;
 	
 	public virtual void OnClick() {
-		AudioManager.PlaySound((int)Sounds.SFX_BUTTON);
+		AudioManager.PlaySound(Sounds.SFX_BUTTON);
 		if (target != null) {
 			target.SetActive(value);
 		}
